@@ -84,7 +84,7 @@ public class BallData : SceneEntity
         var D = gravity*(gravity*X_squared + 2*x*v0_squared);
 
         // Get the required angle theta to hit our target
-        var theta = Mathf.Atan((v0_squared - Mathf.Sqrt(v0_quad - gravity*D)) / (gravity*X)) * Mathf.Rad2Deg;
+        var theta = Mathf.Atan((v0_squared - Mathf.Sqrt(v0_quad - D)) / (gravity*X)) * Mathf.Rad2Deg;
 
         // Get required angle phi so the projectile can go in that direction.
         var phi = Mathf.Atan(z / g) * Mathf.Rad2Deg;

@@ -64,7 +64,7 @@ public class ChallengeUI : MonoBehaviour {
                 }
                 else
                 {
-                    string dayTr = GameManager.Instance.GetTr("{0} days");
+                    string dayTr = GameManager.Instance.GetTr("{0} day");
                     timerText.text = String.Format(dayTr, timeSpan.Days);
                 }
             }

@@ -4,7 +4,8 @@
 public enum State
 {
     IDLE,
-    SHOOTING
+    SHOOTING,
+    NOTREADY
 }
 /// <summary>
 /// Play modes.

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AdPanel : MonoBehaviour
+{
+    public void ShowAd(Texture2D texture)
+    {
+        GetComponent<Renderer>().material.mainTexture = texture;
+    }
+}

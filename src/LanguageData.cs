@@ -1,0 +1,8 @@
+[System.Serializable]
+public class LanguageData : JsonData<LanguageData>
+{
+    /// <summary>
+    /// "en", "nb" or "sv".
+    /// </summary>
+    public string language;
+}
