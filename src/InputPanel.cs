@@ -101,6 +101,7 @@ public class InputPanel : MonoBehaviour, IGestureListener
     {
         aimInfo.tier = data.tier;
         SetImage(data.badge, tierBadge);
+        tierBadge.gameObject.SetActive(tierBadge.sprite != null);
     }
 
     public void SetLeagueRanking(LeagueData data)

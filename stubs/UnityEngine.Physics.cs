@@ -204,6 +204,11 @@ namespace UnityEngine
     {
         const float BOUNCINESS = 0.5f;
 
+        /// <summary>
+        /// A body this close to a collider still touches it, so a rolling ball keeps one contact.
+        /// </summary>
+        const float CONTACT_OFFSET = 0.01f;
+
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         static Collider[] Colliders()
@@ -271,7 +276,7 @@ namespace UnityEngine
                 Vector3 centre = body.position;
                 Vector3 away = centre - box.ClosestPoint(centre);
                 float distance = away.magnitude;
-                if (box.gameObject == body.gameObject || distance >= sphere.worldRadius || !box || !body)
+                if (box.gameObject == body.gameObject || distance >= sphere.worldRadius + CONTACT_OFFSET || !box || !body)
                 {
                     continue;
                 }
@@ -291,7 +296,7 @@ namespace UnityEngine
                     continue;
                 }
                 Vector3 normal = distance > 1e-6f ? away / distance : Vector3.up;
-                body.position += normal * (sphere.worldRadius - distance);
+                body.position += normal * Mathf.Max(0, sphere.worldRadius - distance);
                 Vector3 before = body.velocity;
                 float approach = Vector3.Dot(before, normal);
                 if (approach < 0)
