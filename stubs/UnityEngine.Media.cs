@@ -50,11 +50,6 @@ namespace UnityEngine
         {
             points[index] = position;
         }
-
-        public Vector3 GetPosition(int index)
-        {
-            return points[index];
-        }
     }
 
     /// <summary>
@@ -133,14 +128,11 @@ namespace UnityEngine
         readonly List<(AudioClip clip, float start)> plays = new List<(AudioClip, float)>();
 
         public AudioClip clip;
-        public float volume = 1;
 
         public IEnumerable<AudioClip> playingClips
         {
             get { return plays.Where(p => p.start <= Time.time && Time.time < p.start + p.clip.length).Select(p => p.clip); }
         }
-
-        public bool isPlaying { get { return playingClips.Contains(clip); } }
 
         public void PlayOneShot(AudioClip clip)
         {

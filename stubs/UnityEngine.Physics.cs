@@ -86,7 +86,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
         public Transform transform { get { return collider.transform; } }
     }
@@ -96,7 +95,6 @@ namespace UnityEngine
         public Vector3 relativeVelocity;
         public Collider collider;
         public Transform transform { get { return collider.transform; } }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public enum ForceMode
@@ -227,7 +225,7 @@ namespace UnityEngine
                 float distance;
                 if (collider.Intersect(ray, out distance) && distance < hit.distance)
                 {
-                    hit = new RaycastHit { collider = collider, distance = distance, point = ray.origin + ray.direction * distance };
+                    hit = new RaycastHit { collider = collider, distance = distance };
                 }
             }
             return hit.collider != null;

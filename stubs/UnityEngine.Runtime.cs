@@ -20,7 +20,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
-        public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index)
         {
@@ -200,10 +199,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None,
-        Backspace = 8,
-        Return = 13,
         Escape = 27,
-        Space = 32,
         Mouse0 = 323,
         Mouse1 = 324
     }

@@ -21,7 +21,7 @@ namespace RALNEZO
             {
                 // The first recorded position only seeds lastPosition; averaging begins with the
                 // second distinct position.
-                if (previousPosition != Vector3.zero)
+                if (lastPosition != Vector3.zero)
                 {
                     // A zero average means "none yet", so the first real step replaces it instead
                     // of being halved.
