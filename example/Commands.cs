@@ -36,11 +36,15 @@ public static class Commands
                 Input.ReleaseKey(key);
                 break;
             case "click":
-                GameObject.Find(rest).GetComponent<Button>().onClick.Invoke();
+                Active(rest)?.GetComponent<Button>().onClick.Invoke();
                 break;
             case "slide":
                 string[] slide = rest.Split(' ');
-                GameObject.Find(slide[0]).GetComponent<Slider>().value = Number(slide[1]);
+                Slider slider = Active(slide[0])?.GetComponent<Slider>();
+                if (slider != null)
+                {
+                    slider.value = Number(slide[1]);
+                }
                 break;
             case "wait":
                 int frames = (int)Math.Round(Number(rest) / Time.deltaTime);
@@ -54,7 +58,7 @@ public static class Commands
                 break;
             default:
                 string[] target = words[0].Split('.');
-                GameObject.Find(target[0]).SendMessage(target[1], rest);
+                Active(target[0])?.SendMessage(target[1], rest);
                 break;
         }
         Engine.RunFrame();
@@ -86,6 +90,19 @@ public static class Commands
         var clips = UnityEngine.Object.FindObjectsOfType<AudioSource>().SelectMany(s => s.playingClips).Select(c => c.name);
         screen.AppendLine("playing: " + string.Join(", ", clips));
         return screen.ToString();
+    }
+
+    /// <summary>
+    /// The active object of that name; a hidden one can't be reached, as on the phone.
+    /// </summary>
+    static GameObject Active(string name)
+    {
+        GameObject found = GameObject.Find(name);
+        if (found == null)
+        {
+            Console.Error.WriteLine("no active object " + name);
+        }
+        return found;
     }
 
     static string Format(string format, params object[] args)
