@@ -1,3 +1,4 @@
+using System.Linq;
 using RootMotion.FinalIK;
 using UnityEngine;
 using Xunit;
@@ -47,5 +48,21 @@ public class KeeperTests : SceneTest
         Assert.Contains("crawdSad", screen);
         Run("wait 1");
         Assert.Equal(0, hands.rightHandEffector.positionWeight);
+    }
+
+    [Fact]
+    public void KicksTheMatricesSaveAreNeverGoals()
+    {
+        Run("APIManager.SetMatchInfo {\"mode\":1,\"saveMatrix\":\"1,1\\n1,1\",\"saveWaitMatrix\":\"1,1\\n1,1\"}", "slide Slider 1");
+        for (int i = 0; i < 16; i++)
+        {
+            Shoot(100);
+            Run("wait 4");
+        }
+
+        // The random aim offset may take a kick out of the keeper's range; every other is saved.
+        var saves = Printed.Split('\n').Where(line => line.Contains("\"shouldSave\":true")).ToArray();
+        Assert.InRange(saves.Length, 4, 16);
+        Assert.All(saves, kick => Assert.Contains("\"isGoal\":false", kick));
     }
 }
