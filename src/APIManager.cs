@@ -113,7 +113,7 @@ public class APIManager : Singleton<APIManager>
 
     private void AndroidOnReady()
     {
-        AndroidJavaObject currentActivity = GetCurrentActivityObject();
+        using AndroidJavaObject currentActivity = GetCurrentActivityObject();
         // A null activity (off Android, or the class cannot be found) makes the call do nothing.
         if (currentActivity != null)
         {
@@ -123,7 +123,7 @@ public class APIManager : Singleton<APIManager>
 
     private void AndroidOnPlayerKick(string json)
     {
-        AndroidJavaObject currentActivity = GetCurrentActivityObject();
+        using AndroidJavaObject currentActivity = GetCurrentActivityObject();
         if (currentActivity != null)
         {
             currentActivity.Call("unityOnPlayerKick", json);
@@ -132,7 +132,7 @@ public class APIManager : Singleton<APIManager>
 
     private void AndroidOnExit()
     {
-        AndroidJavaObject currentActivity = GetCurrentActivityObject();
+        using AndroidJavaObject currentActivity = GetCurrentActivityObject();
         if (currentActivity != null)
         {
             currentActivity.Call("unityOnExit");
@@ -141,7 +141,7 @@ public class APIManager : Singleton<APIManager>
 
     private void AndroidOnMatchLock()
     {
-        AndroidJavaObject currentActivity = GetCurrentActivityObject();
+        using AndroidJavaObject currentActivity = GetCurrentActivityObject();
         if (currentActivity != null)
         {
             currentActivity.Call("unityOnMatchLock");
@@ -154,7 +154,7 @@ public class APIManager : Singleton<APIManager>
         {
             // Throws off Android or if the class is missing; the error is logged and null returned
             // so callers can skip the call.
-            AndroidJavaClass activityClass = new AndroidJavaClass(ANDROID_ACTIVITY_NAME);
+            using AndroidJavaClass activityClass = new AndroidJavaClass(ANDROID_ACTIVITY_NAME);
 
             return activityClass.GetStatic<AndroidJavaObject>("currentActivity");
         }

@@ -146,7 +146,7 @@ public class BallView : RALNEZO.EntityView
                     eulAngle = (shootDirectionNormalized);
                 }
 
-                float m = shootVelocity.z / eulAngle.z;
+                float m = shootVelocity.z / eulAngle.normalized.z;
 
                 Vector3 normal = eulAngle.normalized;
                 normal.Scale(new Vector3(m, m, m));

@@ -6,12 +6,11 @@ public class Base64 : MonoBehaviour {
         if (string.IsNullOrEmpty(base64)) {
             return null;
         }
-        // Malformed text throws FormatException here; only null or empty input returns null.
+        // Malformed text throws FormatException here; null, empty or undecodable input returns null.
         var bytes = Convert.FromBase64String(base64);
         // LoadImage replaces this 1x1 placeholder's size and pixels with the decoded image's.
         var tex = new Texture2D(1, 1);
-        tex.LoadImage(bytes);
-        return tex;
+        return tex.LoadImage(bytes) ? tex : null;
     }
 
     public static string ToBase64(Texture2D texture) {

@@ -384,9 +384,9 @@ public class GameState : MonoBehaviour
         // connect circle
         int radius = 4;
         int minRow = Mathf.Max(0, gridY - radius);
-        int maxRow = Mathf.Min(learnMatrix.rows, gridY + radius);
+        int maxRow = Mathf.Min(learnMatrix.rows, gridY + radius + 1);
         int minCol = Mathf.Max(0, gridX - radius);
-        int maxCol = Mathf.Min(learnMatrix.columns, gridX + radius);
+        int maxCol = Mathf.Min(learnMatrix.columns, gridX + radius + 1);
 
         int dx = 0;
         int dy = 0;

@@ -159,11 +159,10 @@ public class GoalAnimationMatrix : MonoBehaviour {
     }
 
     /// <summary>
-    /// Does not add transform.position back, so the result is only right when this object sits at
-    /// the world origin, while WorldToLocal2D does subtract it.
+    /// Adds transform.position back, as WorldToLocal2D subtracts it.
     /// </summary>
     private Vector3 Local2DToWorld(float x, float y) {
-        return new Vector3(x, y, 0);
+        return transform.position + new Vector3(x, y, 0);
     }
 
     private Vector2 WorldToLocal2D(Vector3 vector) {

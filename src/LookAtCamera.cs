@@ -10,9 +10,8 @@ public class LookAtCamera : MonoBehaviour {
 	/// </summary>
 	private void LateUpdate () {
 		if (Camera.main != null) {
-			// Copies the camera's local rotation, which matches its world rotation only when the
-			// camera has no rotated parent.
-			transform.rotation = Camera.main.transform.localRotation;
+			// Copies the camera's world rotation, so a rotated parent such as a camera rig counts.
+			transform.rotation = Camera.main.transform.rotation;
 		}
 	}
 }

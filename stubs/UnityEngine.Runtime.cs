@@ -393,7 +393,7 @@ namespace UnityEngine
         }
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         readonly object target;
 
@@ -405,6 +405,11 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args)
         {
             target.GetType().GetMethods().First(m => m.Name == methodName && m.GetParameters().Length == args.Length).Invoke(target, args);
+        }
+
+        // No Java reference is held off the phone, so there is nothing to release.
+        public void Dispose()
+        {
         }
     }
 

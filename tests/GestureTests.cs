@@ -232,6 +232,8 @@ public class GestureTests
         tracker.addMovement(new Vector3(9, 0, 0), 21);
         Assert.Equal(Vector3.zero, tracker.computeCurrentVelocity(100));
         tracker.addMovement(new Vector3(10, 0, 0), 22);
+        // A start and one distinct move already give a velocity.
+        Assert.Equal(1f, tracker.computeCurrentVelocity(100).x, 4);
         tracker.addMovement(new Vector3(11, 0, 0), 23);
         Assert.Equal(1f, tracker.computeCurrentVelocity(100).x, 4);
     }

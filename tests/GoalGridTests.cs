@@ -45,6 +45,11 @@ public class GoalMatrixTests
         // The fixed position is the cell's centre moved by the cell's offset.
         matrix.Get(4, 2).offset = new Vector2(0.1f, -0.2f);
         Assert.True(new Vector3(2.928f + 0.1f, 2.44f * 5 / 6 - 0.2f, 0) == matrix.GetFixedPosition(new Vector3(10, 10, 0)));
+
+        // Away from the origin, world positions follow the keeper's position.
+        matrix.transform.position = new Vector3(1, 0.5f, 2);
+        Assert.True(new Vector3(1 + 2.928f + 0.1f, 0.5f + 2.44f * 5 / 6 - 0.2f, 2) == matrix.GetFixedPosition(new Vector3(11, 10, 0)));
+        Assert.True(new Vector3(1 - 2.928f, 0.5f + 2.44f / 6, 2) == matrix.GetCellWorldPosition(matrix.Get(0, 0)));
     }
 
     [Fact]
