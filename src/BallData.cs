@@ -32,8 +32,6 @@ public class BallData : SceneEntity
 
     public Vector3 PositionAtZ(Vector3 position0, Vector3 velocity)
     {
-        float gravity = -Physics.gravity.y;
-
         // Height where the ballistic path crosses z = 0 under gravity, using the horizontal travel
         // time.
         float y = position0.y + position0.z * (velocity.y / -velocity.z) - gravity * position0.z * position0.z * 0.5f / (velocity.z * velocity.z);
@@ -62,9 +60,7 @@ public class BallData : SceneEntity
         }
 
 
-        float vy0Coef = 0;
-
-        return new Vector3(vx0Coef, y, vy0Coef);
+        return new Vector3(vx0Coef, y, 0);
     }
 
     /// <summary>
@@ -73,21 +69,21 @@ public class BallData : SceneEntity
     /// </summary>
     public static Vector3 CalculateVelocityVector(Vector3 start, Vector3 destination, float v0)
     {
-        float x = destination.y;
-        float g = -start.z;
-        float z = destination.x;
-        float X = Mathf.Sqrt(g * g + z * z);
+        float height = destination.y;
+        float distance = -start.z;
+        float side = destination.x;
+        float X = Mathf.Sqrt(distance * distance + side * side);
 
         var X_squared = X*X;
         var v0_squared = v0*v0;
         var v0_quad = v0_squared*v0_squared;
-        var D = gravity*(gravity*X_squared + 2*x*v0_squared);
+        var D = gravity*(gravity*X_squared + 2*height*v0_squared);
 
         // Get the required angle theta to hit our target
         var theta = Mathf.Atan((v0_squared - Mathf.Sqrt(v0_quad - D)) / (gravity*X)) * Mathf.Rad2Deg;
 
         // Get required angle phi so the projectile can go in that direction.
-        var phi = Mathf.Atan(z / g) * Mathf.Rad2Deg;
+        var phi = Mathf.Atan(side / distance) * Mathf.Rad2Deg;
 
         // Setup our rotation about the x-axis by our launch angle theta
         var thetaRot = Quaternion.Euler(-theta, phi, 0f);
