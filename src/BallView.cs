@@ -45,7 +45,7 @@ public class BallView : RALNEZO.EntityView
     bool isCatched = false;
     Vector3 startPosition;
     float z;
-    float arcHP;
+    float arcHeight;
     bool missed = false;
 
     float kickForce;
@@ -99,7 +99,7 @@ public class BallView : RALNEZO.EntityView
             isKicked = true;
             rigid.isKinematic = true;
 
-            arcHP = kickPoint.magnitude/ 100f;
+            arcHeight = kickPoint.magnitude/ 100f;
         }
         else
         {
@@ -123,10 +123,10 @@ public class BallView : RALNEZO.EntityView
             // t runs from 0 at the start position to 1 at z = 0.
             float t = Mathf.Clamp((startPosition.z - z) / startPosition.z, 0f, 1f);
 
-            Quaternion curveD = Quaternion.Euler(0f, Mathf.Sign(kickPoint.x) * 360f * 40f * (1 - kickForce * 0.1f) * Time.deltaTime, 0f);
-            rigid.MoveRotation(rigid.rotation * curveD);
+            Quaternion spin = Quaternion.Euler(0f, Mathf.Sign(kickPoint.x) * 360f * 40f * (1 - kickForce * 0.1f) * Time.deltaTime, 0f);
+            rigid.MoveRotation(rigid.rotation * spin);
             // The sideways arc follows sin(t*pi), peaks halfway and shrinks as kick force rises.
-            rigid.MovePosition(startPosition + ((shootDirection) * t) +  (1 - kickForce) * (arcHP * (Quaternion.AngleAxis(Mathf.Sign(kickPoint.x) * 80, shootDirection) * Vector3.up) * Mathf.Sin(t * Mathf.PI)));
+            rigid.MovePosition(startPosition + ((shootDirection) * t) +  (1 - kickForce) * (arcHeight * (Quaternion.AngleAxis(Mathf.Sign(kickPoint.x) * 80, shootDirection) * Vector3.up) * Mathf.Sin(t * Mathf.PI)));
 
             // At 85 percent of the path the ball goes back to physics, carrying forward velocity
             // matched to the z speed.
@@ -135,23 +135,20 @@ public class BallView : RALNEZO.EntityView
                 isKicked = false;
                 rigid.isKinematic = false;
 
-                Vector3 eulAngle;
+                Vector3 exitDirection;
 
                 if (kickForce < 0.8f)
                 {                    
-                    eulAngle = (shootDirectionNormalized - (0.4f * arcHP) * (Quaternion.AngleAxis(Mathf.Sign(kickPoint.x) * 80, shootDirection) * Vector3.up));
+                    exitDirection = (shootDirectionNormalized - (0.4f * arcHeight) * (Quaternion.AngleAxis(Mathf.Sign(kickPoint.x) * 80, shootDirection) * Vector3.up));
                 }
                 else
                 {
-                    eulAngle = (shootDirectionNormalized);
+                    exitDirection = (shootDirectionNormalized);
                 }
 
-                float m = shootVelocity.z / eulAngle.normalized.z;
+                float m = shootVelocity.z / exitDirection.normalized.z;
 
-                Vector3 normal = eulAngle.normalized;
-                normal.Scale(new Vector3(m, m, m));
-
-                rigid.AddForce(normal, ForceMode.VelocityChange);
+                rigid.AddForce(exitDirection.normalized * m, ForceMode.VelocityChange);
             }         
         }
 
@@ -220,7 +217,7 @@ public class BallView : RALNEZO.EntityView
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.tag == ("GoalGrass") && !touchedGoalGrass && !missed)
+        if (other.tag == "GoalGrass" && !touchedGoalGrass && !missed)
         {
             // A goal counts only where the contact point is inside the save rect.
             if (GoalAnimationMatrix.SAVE_RECT.Contains(rigid.position))
@@ -281,7 +278,7 @@ public class BallView : RALNEZO.EntityView
 
         kickPoint = Vector3.zero;
 
-        arcHP = 0;
+        arcHeight = 0;
     }
 
     public void SetBallLeague(int leagueId)

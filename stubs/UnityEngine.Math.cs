@@ -76,11 +76,6 @@ namespace UnityEngine
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
 
-        public void Scale(Vector3 scale)
-        {
-            this = Scale(this, scale);
-        }
-
         public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
         {
             return vector.magnitude > maxLength ? vector.normalized * maxLength : vector;
