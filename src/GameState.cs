@@ -31,11 +31,6 @@ public class GameState : MonoBehaviour
     public static bool alwaysOrNeverSave = false;
     public static bool ignoreRandomAimOffset = false;
 
-    public GameState()
-    {
-        
-    }
-
     public void Init()
     {
         ball = new BallData();
@@ -130,7 +125,7 @@ public class GameState : MonoBehaviour
         {
             // Efficiency is recomputed after OnFinish has already counted this kick, so
             // challengeAttempts is at least 1 here and the division cannot be by zero.
-            challengeEfficiency = 100f * (float)challengeGoals / (float)challengeAttempts;
+            challengeEfficiency = 100f * challengeGoals / challengeAttempts;
 
             if (!haveYellowCard)
             {
@@ -258,15 +253,15 @@ public class GameState : MonoBehaviour
 
         // A weaker kick averages more uniform samples, so the mean clusters nearer 0.5 and the
         // radius stays small: force 10 uses one sample, force 0 uses eleven.
-        int signCount = (int)maxForce - (int)force + 1;
+        int sampleCount = (int)maxForce - (int)force + 1;
 
-        for (int i = 0; i < signCount; i++)
+        for (int i = 0; i < sampleCount; i++)
         {
             radius += UnityEngine.Random.value;
         }
 
         // The result is the doubled distance of the mean from 0.5, in the range 0 to 1.
-        radius = Mathf.Abs((radius / signCount) - 0.5f);
+        radius = Mathf.Abs((radius / sampleCount) - 0.5f);
         radius *= 2;
 
         // calculate chance to get missed kick
@@ -293,10 +288,10 @@ public class GameState : MonoBehaviour
     {
         // kickForce is scaled to 0..10 and tier is taken out of 5; at full force there is a 10
         // percent chance of a wild miss.
-        Vector2 sources = CalculateRadius(kickForce * 10, tier, 5, 10);
+        Vector2 polar = CalculateRadius(kickForce * 10, tier, 5, 10);
 
-        float x = sources.x * Mathf.Cos(sources.y);
-        float y = sources.x * Mathf.Sin(sources.y);
+        float x = polar.x * Mathf.Cos(polar.y);
+        float y = polar.x * Mathf.Sin(polar.y);
 
         return new Vector3(x, y, 0);
     }
@@ -367,7 +362,7 @@ public class GameState : MonoBehaviour
         }
 
         Vector3 ratio = goalkeeper.GoalkeeperView.GoalAnimationMatrix.GetPositionRatio(aimInfo.target);
-        float saveProbability = (float)selectedMatrix.GetValueByRatio(ratio.x, ratio.y);
+        float saveProbability = selectedMatrix.GetValueByRatio(ratio.x, ratio.y);
 
         // learn matrix
         int gridX = (int)Mathf.Clamp((learnMatrix.columns - 1) * ratio.x, 0, learnMatrix.columns);
