@@ -10,11 +10,10 @@ namespace RALNEZO
         private const float MAX_WORLD_FLING_VELOCITY = 23f;
 
         /// <summary>
-        /// Not const because the constructor scales them; despite the names, these are compared
-        /// against plain distances, not squared ones.
+        /// Not const because the constructor scales them.
         /// </summary>
-        private float TAP_SLOP_SQUARE = 10f;
-        private float DOUBLE_TAP_SLOP_SQUARE = 30f;
+        private float TAP_SLOP = 10f;
+        private float DOUBLE_TAP_SLOP = 30f;
 
         private IGestureListener listener;
 
@@ -31,8 +30,8 @@ namespace RALNEZO
         {
             this.listener = listener;
 
-            TAP_SLOP_SQUARE *= scale;
-            DOUBLE_TAP_SLOP_SQUARE *= scale;
+            TAP_SLOP *= scale;
+            DOUBLE_TAP_SLOP *= scale;
         }
 
         public void update(TouchEvent touch, Vector3 cameraPosition)
@@ -62,7 +61,7 @@ namespace RALNEZO
 
                         // Leaving the small region starts scrolling; from then on every move
                         // scrolls.
-                        if (distance > TAP_SLOP_SQUARE)
+                        if (distance > TAP_SLOP)
                         {
                             listener.OnScroll(currentDownEvent, touch);
                             alwaysInTapRegion = false;
@@ -70,7 +69,7 @@ namespace RALNEZO
 
                         // Checked only while still in the small region, since the bigger region
                         // contains it.
-                        if (distance > DOUBLE_TAP_SLOP_SQUARE)
+                        if (distance > DOUBLE_TAP_SLOP)
                         {
                             alwaysInBiggerTapRegion = false;
                         }
@@ -134,19 +133,19 @@ namespace RALNEZO
         /// <summary>
         /// Compares this release against the previous release, not against the second press.
         /// </summary>
-        private bool isConsideredDoubleTap(TouchEvent currentDown, TouchEvent firstUp, TouchEvent secondDown)
+        private bool isConsideredDoubleTap(TouchEvent currentDown, TouchEvent firstUp, TouchEvent secondUp)
         {
             if (!alwaysInBiggerTapRegion)
             {
                 return false;
             }
 
-            if ((secondDown.occurrenceTime - firstUp.occurrenceTime) > DOUBLE_TAP_TIMEOUT)
+            if ((secondUp.occurrenceTime - firstUp.occurrenceTime) > DOUBLE_TAP_TIMEOUT)
             {
                 return false;
             }
 
-            return Vector3.Distance(firstUp.Position, secondDown.Position) < DOUBLE_TAP_SLOP_SQUARE;
+            return Vector3.Distance(firstUp.Position, secondUp.Position) < DOUBLE_TAP_SLOP;
         }
     }
 }
