@@ -194,7 +194,7 @@ public class InputPanel : MonoBehaviour, IGestureListener
 
     }
 
-    private void FinishAim(TouchEvent down)
+    private void FinishAim(TouchEvent up)
     {
         touchIcon.SetAnimated();
         touchIcon.TrackTransformOnScreen(ballView.transform);
@@ -216,9 +216,9 @@ public class InputPanel : MonoBehaviour, IGestureListener
             Ray ray = mainCamera.ScreenPointToRay(down.Position);
             if (Physics.Raycast(ray, out hit))
             {
-                GameObject gameObject = hit.transform.gameObject;
+                GameObject hitObject = hit.transform.gameObject;
                 // Aiming only starts when the first thing hit by the ray is named exactly "Ball".
-                if ("Ball".Equals(gameObject.name))
+                if ("Ball".Equals(hitObject.name))
                 {
                     BeginAim(down);
                     isAiming = true;
@@ -227,11 +227,11 @@ public class InputPanel : MonoBehaviour, IGestureListener
         }
     }
 
-    public void OnUp(TouchEvent down)
+    public void OnUp(TouchEvent up)
     {
         if (isAiming)
         {
-            FinishAim(down);
+            FinishAim(up);
             isAiming = false;
         }
     }
@@ -266,7 +266,7 @@ public class InputPanel : MonoBehaviour, IGestureListener
     /// </summary>
     private float GetVelocityByNormal(float normalizedValue)
     {
-        return 18 + 4 * normalizedValue;
+        return BallData.MIN_VELOCITY + 4 * normalizedValue;
     }
 
     private void SetCursorRadius(float normalizedValue, Vector3 cursorPosition)
@@ -289,8 +289,8 @@ public class InputPanel : MonoBehaviour, IGestureListener
         // Both points are projected at depth 18 so their difference is a world-space offset;
         // dragging down and away gives an up and opposite target.
         Vector3 worldStart = mainCamera.ScreenToWorldPoint(start.Position + CAMERA_Z_DISTANCE);
-        Vector3 worlDown = mainCamera.ScreenToWorldPoint(currentDown.Position + CAMERA_Z_DISTANCE);
-        Vector3 target = worldStart - worlDown;
+        Vector3 worldDown = mainCamera.ScreenToWorldPoint(currentDown.Position + CAMERA_Z_DISTANCE);
+        Vector3 target = worldStart - worldDown;
         target.x = Mathf.Clamp(target.x, -5, 5);
         // Target height stays within 0.15..4 and x within -5..5, and z is flattened to 0.
         target.y = Mathf.Clamp(target.y, 0.15f, 4);

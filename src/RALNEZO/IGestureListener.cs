@@ -9,7 +9,7 @@ namespace RALNEZO {
 
 		void OnDown(TouchEvent down);
 		
-		void OnUp(TouchEvent down);
+		void OnUp(TouchEvent up);
 
 		void OnSingleTapUp(TouchEvent tap);
 
