@@ -29,9 +29,9 @@ public class ChallengeUI : MonoBehaviour {
     [SerializeField]
     private Image matches;
 
-    private Boolean showTimer = false;
+    private bool showTimer = false;
 
-    private DateTime coutdownEnd;
+    private DateTime countdownEnd;
     private TimeSpan timeSpan24hours = new TimeSpan(24, 0, 0);
 
     public void Show()
@@ -49,10 +49,9 @@ public class ChallengeUI : MonoBehaviour {
     /// </summary>
     void Update()
     {
-        var allow = showTimer;
         if (showTimer)
         {
-            var timeSpan = coutdownEnd - DateTime.Now;
+            var timeSpan = countdownEnd - DateTime.Now;
             // Beyond 24 hours only whole days show. For example, 47 hours gives Days == 1, so "1
             // day".
             if (timeSpan > timeSpan24hours)
@@ -84,7 +83,7 @@ public class ChallengeUI : MonoBehaviour {
                 
             }
         }
-        timerText.gameObject.SetActive(allow);
+        timerText.gameObject.SetActive(showTimer);
     }
     
     public void SetScoreText(float homeScore, float awayScore, int blinkTeam)
@@ -184,7 +183,7 @@ public class ChallengeUI : MonoBehaviour {
     {
         showTimer = true;
         TimeSpan timeSpan = TimeSpan.FromMilliseconds(timeToEnd);
-        coutdownEnd = DateTime.Now + timeSpan;
+        countdownEnd = DateTime.Now + timeSpan;
     }
 
     /// <summary>
