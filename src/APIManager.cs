@@ -66,7 +66,7 @@ public class APIManager : Singleton<APIManager>
     public void SetTier(string json)
     {
         TierData data = JsonData<TierData>.FromJson(json);
-                GameManager.Instance.SetTierData(data);
+        GameManager.Instance.SetTierData(data);
     }
 
     /// <summary>

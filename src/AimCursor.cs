@@ -19,11 +19,11 @@ public class AimCursor : MonoBehaviour
     }
 
     public void Show() {
-        aimCursor.gameObject.SetActive(true);
+        aimCursor.SetActive(true);
     }
 
     public void Hide() {
-        aimCursor.gameObject.SetActive(false);
+        aimCursor.SetActive(false);
     }
 
     public void SetCursorPosition(Vector3 worldPosition) {

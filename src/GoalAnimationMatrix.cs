@@ -113,9 +113,9 @@ public class GoalAnimationMatrix : MonoBehaviour {
     public Vector3 GetFixedPosition(Vector3 worldTarget) {
         GoalCell cell = GetClosestCell(worldTarget);
         // The offset is added to the cell centre, not the cell corner.
-        Vector2 cellZero = GetCellLocal2D(cell);
+        Vector2 cellCentre = GetCellLocal2D(cell);
 
-        return Local2DToWorld(cellZero + cell.offset);
+        return Local2DToWorld(cellCentre + cell.offset);
     }
 
     /// <summary>
@@ -167,7 +167,7 @@ public class GoalAnimationMatrix : MonoBehaviour {
 
     private Vector2 WorldToLocal2D(Vector3 vector) {
         // Drops z, so depth does not affect which cell is picked.
-        return (Vector2)(vector - transform.position);
+        return vector - transform.position;
     }
 
     private void OnDrawGizmos() {

@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class LookAtCamera : MonoBehaviour {
 
-	public LookAtCamera () {
-	}
-
 	/// <summary>
 	/// Runs after camera movement in Update, so the facing matches this frame.
 	/// </summary>

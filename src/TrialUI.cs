@@ -35,7 +35,7 @@ public class TrialUI : MonoBehaviour
 		if (total == 0)
 			fillAmount = 0;
 		else
-			fillAmount = (float)goals / (float)total;
+			fillAmount = (float)goals / total;
 
 
 		scoreText.text = string.Format(SCORE_FORMATTED, goals + missed, goals, missed, 
