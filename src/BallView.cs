@@ -80,7 +80,7 @@ public class BallView : RALNEZO.EntityView
     public void Kick(ShootResult shoot)
     {
         PlaySound(kickSound);
-        Singleton<FXManager>.Instance.PlayBallHit(transform.position);
+        FXManager.Instance.PlayBallHit(transform.position);
 
         // Maps 18..22 speed to 0..1 force.
         kickForce = (shoot.startVelocity - BallData.MIN_VELOCITY) / 4f;
@@ -168,7 +168,7 @@ public class BallView : RALNEZO.EntityView
 
                 missed = true;
 
-                Singleton<FXManager>.Instance.PlaySadSound();
+                FXManager.Instance.PlaySadSound();
             }
         }
     }
@@ -223,7 +223,7 @@ public class BallView : RALNEZO.EntityView
             if (GoalAnimationMatrix.SAVE_RECT.Contains(rigid.position))
             {
                 touchedGoalGrass = true;
-                Singleton<FXManager>.Instance.PlayApplauseSound();
+                FXManager.Instance.PlayApplauseSound();
             }
         }
     }
@@ -233,7 +233,7 @@ public class BallView : RALNEZO.EntityView
         isCatched = true;
         rigid.isKinematic = false;
         missed = true;
-        Singleton<FXManager>.Instance.PlaySadSound();
+        FXManager.Instance.PlaySadSound();
 
         var velocity = Vector3.Reflect(rigid.velocity, Vector3.forward) * 0.5f;
         velocity.z = -Mathf.Abs(velocity.z);

@@ -99,8 +99,8 @@ public class GameState : MonoBehaviour
         {
             state = State.SHOOTING;
 
-            Singleton<GameUI>.Instance.HideInput();
-            Singleton<GameUI>.Instance.CancelSummaryPanel();
+            GameUI.Instance.HideInput();
+            GameUI.Instance.CancelSummaryPanel();
 
             ShootResult shoot = GetShootInfo(aim);
             StartCoroutine(KickRoutine(shoot));
@@ -121,7 +121,7 @@ public class GameState : MonoBehaviour
 
         Reset();
 
-        if (!Singleton<GameManager>.Instance.isTrial)
+        if (!GameManager.Instance.isTrial)
         {
             // Efficiency is recomputed after OnFinish has already counted this kick, so
             // challengeAttempts is at least 1 here and the division cannot be by zero.
@@ -133,13 +133,13 @@ public class GameState : MonoBehaviour
                 // percent and gets carded.
                 if (challengeAttempts >= 25 && challengeEfficiency < 40f)
                 {
-                    Singleton<GameUI>.Instance.cardPanel.SetCard(CardPanel.CardColor.Yellow);
-                    Singleton<GameUI>.Instance.cardPanel.Show();
+                    GameUI.Instance.cardPanel.SetCard(CardPanel.CardColor.Yellow);
+                    GameUI.Instance.cardPanel.Show();
                     haveYellowCard = true;
                 }
                 else
                 {
-                    Singleton<GameUI>.Instance.ShowGameUI();
+                    GameUI.Instance.ShowGameUI();
                 }
             }
             else
@@ -148,18 +148,18 @@ public class GameState : MonoBehaviour
                 // the red branch never resets haveYellowCard.
                 if (challengeAttempts >= 50 && challengeEfficiency < 30f)
                 {
-                    Singleton<GameUI>.Instance.cardPanel.SetCard(CardPanel.CardColor.Red);
-                    Singleton<GameUI>.Instance.cardPanel.Show();
+                    GameUI.Instance.cardPanel.SetCard(CardPanel.CardColor.Red);
+                    GameUI.Instance.cardPanel.Show();
                 }
                 else
                 {
-                    Singleton<GameUI>.Instance.ShowGameUI();
+                    GameUI.Instance.ShowGameUI();
                 }
             }            
         }
         else
         {
-            Singleton<GameUI>.Instance.ShowGameUI();
+            GameUI.Instance.ShowGameUI();
         }
     }
 	
@@ -173,10 +173,10 @@ public class GameState : MonoBehaviour
 
     protected void OnFinish(ShootResult shoot)
     {
-        Singleton<APIManager>.Instance.OnPlayerKick(new KickData(Singleton<GameManager>.Instance.isTrial, shoot.isGoal,
+        APIManager.Instance.OnPlayerKick(new KickData(GameManager.Instance.isTrial, shoot.isGoal,
                                                                     shoot.poleBounce, shoot.crossbarBounce, shoot.shouldSave));
 
-        if (Singleton<GameManager>.Instance.isTrial)
+        if (GameManager.Instance.isTrial)
         {
             if (shoot.isGoal)
             {
@@ -187,7 +187,7 @@ public class GameState : MonoBehaviour
                 trialMissed++;
             }
 
-            Singleton<GameUI>.Instance.scorePanel.SetTrialScore(trialGoals, trialMissed);
+            GameUI.Instance.scorePanel.SetTrialScore(trialGoals, trialMissed);
         }
         else
         {
@@ -198,7 +198,7 @@ public class GameState : MonoBehaviour
             challengeAttempts++;
         }
 
-        Singleton<GameUI>.Instance.ShowSummaryPanel(shoot);
+        GameUI.Instance.ShowSummaryPanel(shoot);
     }
 
     ShootResult GetShootInfo(AimInfo aimInfo)

@@ -35,7 +35,7 @@ public class ScorePanel : MonoBehaviour
 		{
 			challengeUI.Hide();
 			trialUI.Show();
-			tileText.text = Singleton<GameManager>.Instance.GetTr("Trial").ToUpper();
+			tileText.text = GameManager.Instance.GetTr("Trial").ToUpper();
 		}
 	}
 

@@ -39,9 +39,9 @@ public class TrialUI : MonoBehaviour
 
 
 		scoreText.text = string.Format(SCORE_FORMATTED, goals + missed, goals, missed, 
-												Singleton<GameManager>.Instance.GetTr("Shots").ToUpper(),
-												Singleton<GameManager>.Instance.GetTr("Goals").ToUpper(),
-												Singleton<GameManager>.Instance.GetTr("Missed").ToUpper());
+												GameManager.Instance.GetTr("Shots").ToUpper(),
+												GameManager.Instance.GetTr("Goals").ToUpper(),
+												GameManager.Instance.GetTr("Missed").ToUpper());
 		// Truncated, not rounded: 2 goals of 3 shots gives 66%.
 		percentageText.text = ((int)(fillAmount * 100)).ToString() + "%";
 		// Stops a running fill tween so repeated updates don't overlap.
