@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Self-typed base, so a subclass Foo : OneInstance&lt;Foo&gt; gets a static instance typed as Foo.
 /// </summary>
-public class OneInstance<Instance> : MonoBehaviour where Instance : OneInstance<Instance> {
-    public static Instance instance;
+public class OneInstance<T> : MonoBehaviour where T : OneInstance<T> {
+    public static T instance;
 
     public bool isPersistant = false;
 
@@ -17,7 +17,7 @@ public class OneInstance<Instance> : MonoBehaviour where Instance : OneInstance<
         {
             if (!instance)
             {
-                instance = this as Instance;
+                instance = this as T;
             }
             else
             {
@@ -27,7 +27,7 @@ public class OneInstance<Instance> : MonoBehaviour where Instance : OneInstance<
             DontDestroyOnLoad(gameObject);
         } else
         {
-            instance = this as Instance;
+            instance = this as T;
         }
     } 
 }

@@ -4,10 +4,6 @@ namespace RALNEZO
 {
     public class EntityData
     {
-        public EntityData()
-        {
-        }
-
         /// <summary>
         /// Id of an entity view.
         /// </summary>
